@@ -35,6 +35,8 @@ namespace SimbaSafari
 
         public override void Update(GameTime gameTime)
         {
+            // A roar holds it in place; base.Update still counts the paralysis down.
+            if (Paralisado) { base.Update(gameTime); return; }
             var dif = (Position - Player.Position);
             // Inside the radius it heads directly away from the player. If one step would go above
             // Y 300, the vertical part is dropped so it slides sideways.

@@ -198,6 +198,7 @@ namespace SimbaSafari.Screens
 
         private void _btnCopyright_Click(object sender, EventArgs e)
         {
+            ScreenManager.AddScreen(new HistoryMenuScreen());
         }
 
         private void BtnCreditosClick(object sender, EventArgs e)
