@@ -15,6 +15,7 @@ namespace SimbaSafari
     internal class Player : DrawableGameComponent, IDrawable8D
     {
         private const int Quota = 10;
+        private const double RoarMs = 800;
         private readonly MainGameScreen _screen;
         private readonly SpriteBatch _spriteBatch;
         // One 4x4 sheet per State, in State's order; the row drawn is the Direction.
@@ -25,7 +26,6 @@ namespace SimbaSafari
         private Direction _direction = Direction.Down;
         // Time left of a timed state (Jumping, Roar, Hugging, Hit); at zero it follows Velocity.
         private double _timer;
-        private double _duracao;
         private int _pontos;
         private int _comidos;
         private bool _gameOver;
@@ -62,7 +62,7 @@ namespace SimbaSafari
         private void Timed(State state, double ms)
         {
             State = state;
-            _timer = _duracao = ms;
+            _timer = ms;
         }
 
         public void Jump()
@@ -76,7 +76,7 @@ namespace SimbaSafari
             // The roar button still takes clicks under the NEXT LEVEL panel.
             if (_timer > 0 || !MainGameScreen.ComecouJogo)
                 return;
-            Timed(State.Roar, 800);
+            Timed(State.Roar, RoarMs);
             foreach (var npc in _screen.GetNpcOnRadius(Position + Origin, 300))
                 npc.Paralisar();
         }
@@ -167,7 +167,7 @@ namespace SimbaSafari
             if (State != State.Roar)
                 return;
             // The flame grows to the roar's radius (300 px) and fades, turning around the player.
-            float t = 1 - (float)(_timer / _duracao);
+            float t = 1 - (float)(_timer / RoarMs);
             _spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive, null, null, null, null, view);
             _spriteBatch.Draw(_fogo, Position + Origin / 2, null, Color.White * (1 - t), t * MathHelper.TwoPi,
                 new Vector2(_fogo.Width, _fogo.Height) / 2, 2 * t, SpriteEffects.None, 0);

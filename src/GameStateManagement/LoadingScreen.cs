@@ -38,8 +38,6 @@ namespace GameStateManagement
                 ScreenManager.RemoveScreen(this);
                 foreach (var screen in _screensToLoad)
                     ScreenManager.AddScreen(screen);
-                // The load took a while: the next frame should not try to catch up.
-                ScreenManager.Game.ResetElapsedTime();
             }
         }
 

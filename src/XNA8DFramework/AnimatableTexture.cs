@@ -31,7 +31,6 @@ namespace XNA8DFramework
         public float Angle { get; set; }
         public float Scale { get; set; } = 1;
         public float Alpha { get; set; } = 1;
-        public Color Color { get; set; } = Color.White;
         public SpriteEffects Effects { get; set; }
         public int Width { get; protected set; }
         public int Height { get; protected set; }
@@ -52,7 +51,7 @@ namespace XNA8DFramework
         public override void Draw(GameTime gameTime)
         {
             if (Visible)
-                _spriteBatch.Draw(_texture, Position + Origin, SourceRectangle, Color * Alpha, Angle, Origin, Scale,
+                _spriteBatch.Draw(_texture, Position + Origin, SourceRectangle, Color.White * Alpha, Angle, Origin, Scale,
                                   Effects, 0);
         }
     }

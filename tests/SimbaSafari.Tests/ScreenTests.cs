@@ -52,15 +52,21 @@ namespace SimbaSafari.Tests
             return Assert.IsType<MainGameScreen>(Only(game));
         }
 
-        [Fact]
-        public void HelpOpensAndItsBackButtonReturns()
+        // The main menu's button opens a T whose back button returns to that same menu.
+        private static void OpensAndBackReturns<T>(Vector2 button) where T : GameScreen
         {
             using var game = Harness.Start();
             var menu = Menu(game);
-            Harness.Click(game, menu, Help);
+            Harness.Click(game, menu, button);
             game.RunOneFrame();
-            Harness.Click(game, Harness.Top<HelpMenuScreen>(game), Back);
+            Harness.Click(game, Harness.Top<T>(game), Back);
             Assert.Same(menu, Only(game));
+        }
+
+        [Fact]
+        public void HelpOpensAndItsBackButtonReturns()
+        {
+            OpensAndBackReturns<HelpMenuScreen>(Help);
         }
 
         [Fact]
@@ -78,12 +84,7 @@ namespace SimbaSafari.Tests
         [Fact]
         public void CopyrightOpensHistoryAndBackReturns()
         {
-            using var game = Harness.Start();
-            var menu = Menu(game);
-            Harness.Click(game, menu, Copyright);
-            game.RunOneFrame();
-            Harness.Click(game, Harness.Top<HistoryMenuScreen>(game), Back);
-            Assert.Same(menu, Only(game));
+            OpensAndBackReturns<HistoryMenuScreen>(Copyright);
         }
 
         [Fact]
