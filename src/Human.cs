@@ -47,6 +47,8 @@ namespace SimbaSafari
                 if((Position+_dif).Y < 300)
                 {
                     _dif.Y = 0;
+                    // Straight below the player nothing is left of it: it slides to a random side.
+                    if (_dif.X == 0) _dif.X = ScrollableGame.Rnd.Next(2) * 2 - 1;
                     _dif.Normalize();
                 }
                 _justGotFar = false;

@@ -241,10 +241,11 @@ namespace SimbaSafari.Screens
             //animated background's intro
             spriteBatch.Draw(_bgTex, Vector2.Zero, cor);
 
-            // Overwrites any alpha from the fade animations every frame, so screen transitions
-            // override the intro fades while drawing.
-            _bgTitle.Alpha = TransitionAlpha;
+            // The screen transition scales the intro fade only while drawing, so the fade keeps its value.
+            var tituloAlpha = _bgTitle.Alpha;
+            _bgTitle.Alpha *= TransitionAlpha;
             _bgTitle.Draw(gameTime);
+            _bgTitle.Alpha = tituloAlpha;
 
             _btnNewGame.Alpha = TransitionAlpha;
             _btnNewGame.Draw(gameTime);

@@ -33,9 +33,8 @@ namespace SimbaSafari.Screens
         {
             if (!instancePreserved)
             {
-                // May be null when no SaveGame service is registered; then both sound buttons stay
-                // visible and enabled.
-                _saveGame = ScreenManager.Game.Services.GetService(typeof (SaveGame)) as SaveGame;
+                // Read from the settings file when no SaveGame service is registered.
+                _saveGame = ScreenManager.Game.Services.GetService(typeof (SaveGame)) as SaveGame ?? SaveGame.Load();
                 _fundo = new XNA8DFramework.AnimatableTexture(ScreenManager.Game,
                                                               content.Load<Texture2D>(
                                                                   @"Textures\Pause\pause_menu_box"),

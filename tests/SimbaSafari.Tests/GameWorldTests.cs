@@ -137,6 +137,7 @@ namespace SimbaSafari.Tests
             Handle(200);
             Assert.True(_p.Energia < energia - 9);
             Assert.Equal(0, _p.Combos);
+            Assert.True(_hunter.AnimRight.Enabled); // a bite leaves the hunter's frames running
         }
 
         [Fact]

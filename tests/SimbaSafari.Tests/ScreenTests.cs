@@ -125,6 +125,7 @@ namespace SimbaSafari.Tests
             using (var game = Harness.Start())
             {
                 Assert.True(MediaPlayer.IsMuted);
+                game.Services.RemoveService(typeof(SaveGame)); // the pause screen reads the file then
                 Harness.Click(game, Play(game), Pause);
                 Harness.Click(game, Harness.Top<PauseMenuScreen>(game), Mute);
                 Assert.False(MediaPlayer.IsMuted || SaveGame.Load().IsMuted);
