@@ -64,12 +64,9 @@ namespace SimbaSafari.Screens
                 _btnSound.Click += _btnSound_Click;
                 _btnSound.Initialize();
 
-                if (_saveGame != null)
-                {
-                    // IsMuted true shows the unmute button; false shows the mute button.
-                    _btnSound.Visible = _btnSound.Enabled = _saveGame.IsMuted;
-                    _btnMute.Visible = _btnMute.Enabled = !_saveGame.IsMuted;
-                }
+                // IsMuted true shows the unmute button; false shows the mute button.
+                _btnSound.Visible = _btnSound.Enabled = _saveGame.IsMuted;
+                _btnMute.Visible = _btnMute.Enabled = !_saveGame.IsMuted;
             }
 
             base.Activate(instancePreserved);
