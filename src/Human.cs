@@ -1,4 +1,3 @@
-using System.Diagnostics.Contracts;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SimbaSafari.Screens;
@@ -37,7 +36,7 @@ namespace SimbaSafari
         {
             // A roar holds it in place; base.Update still counts the paralysis down.
             if (Paralisado) { base.Update(gameTime); return; }
-            var dif = (Position - Player.Position);
+            var dif = Position - Player.Position;
             // Inside the radius it heads directly away from the player. If one step would go above
             // Y 300, the vertical part is dropped so it slides sideways.
             if(dif.Length() <= _distanceToRun)
@@ -70,9 +69,9 @@ namespace SimbaSafari
                 Position = new Vector2(Position.X, 300);
                 GoToRandom();
             }
-            // Past these bounds (X left of -Width, X beyond 2272, Y below 1920) the human respawns
-            // at a position supplied by the game screen.
-            if(Position.X < -Width || Position.X > 2272 || Position.Y > 1920)
+            // Past the map's bounds (X left of -Width, X beyond GameWidth, Y below GameHeight) the
+            // human respawns at a position supplied by the game screen.
+            if(Position.X < -Width || Position.X > MainGameScreen.GameWidth || Position.Y > MainGameScreen.GameHeight)
             {
                 Position = _mainGame.GetPosition();
             }
