@@ -267,8 +267,7 @@ namespace SimbaSafari.Screens {
                     _powerUps.RemoveAt(i);
             }
 
-            // A hit happens only within 70 pixels, but the eating below uses the wider radius from
-            // line 245.
+            // A hit happens only within 70 pixels, but the eating below uses a wider radius.
             var comiveis = GetNpcOnRadius(_player.Position + _player.Origin, 70).ToList();
             if (comiveis.Count > 0) {
                 int pontosGanhos = 0;
@@ -277,8 +276,8 @@ namespace SimbaSafari.Screens {
                 var lambidas = GetNpcOnRadius(_player.Position + _player.Origin, 110 + _player.Combos*5).ToList();
                 // The bite's particle shows an edible NPC; one that survives the bite keeps its frames running.
                 var comida = lambidas.FirstOrDefault(n => n.CanBeEaten) ?? lambidas[0];
-                if (comida.CanBeEaten) ((GameComponent) comida.AnimRight).Enabled = false;
-                var particle = _particlesManagerG.CreateParticle(comida.AnimRight.Clone() as AnimacaoFrames);
+                if (comida.CanBeEaten) comida.AnimRight.Enabled = false;
+                var particle = _particlesManagerG.CreateParticle(comida.AnimRight.Clone());
                 particle.DrawableTex.Position = _player.Position + _player.Origin * 0.7f;
                 particle.DurationAlpha = TimeSpan.FromMilliseconds(500);
                 particle.ParticleAlpha = 0;
@@ -298,22 +297,22 @@ namespace SimbaSafari.Screens {
                         // Count()-1 skips the last blood texture. 20 rounds times 5 textures gives
                         // 100 blood particles per bite.
                         for (int j = 0; j < _bloodTexts.Count()-1; j++) {
-                            var texR = ParticlesManagerBlood.CreateParticle(_bloodTexts[j],
+                            var bloodParticle = ParticlesManagerBlood.CreateParticle(_bloodTexts[j],
                                 _player.Position + _player.Origin + new Vector2(0, 10));
-                            texR.DrawableTex.Alpha = 1;
-                            texR.DrawableTex.Scale = 0;
-                            texR.ParticleDistance = 50;
-                            texR.ParticleGravity = new Vector2(0, 0.1f);
-                            texR.ParticleSpread = new Vector2(ScrollableGame.Rnd.Next(-50, 50),
+                            bloodParticle.DrawableTex.Alpha = 1;
+                            bloodParticle.DrawableTex.Scale = 0;
+                            bloodParticle.ParticleDistance = 50;
+                            bloodParticle.ParticleGravity = new Vector2(0, 0.1f);
+                            bloodParticle.ParticleSpread = new Vector2(ScrollableGame.Rnd.Next(-50, 50),
                                 ScrollableGame.Rnd.Next(-50, 50));
-                            texR.ParticleScale = 0.1f + (float)ScrollableGame.Rnd.NextDouble() * 0.7f;
-                            texR.DurationWaitAlpha = TimeSpan.Zero;
-                            texR.DurationAlpha = TimeSpan.FromSeconds( 1.8);
-                            texR.DurationScale = TimeSpan.FromSeconds(0);
-                            texR.ParticleAlpha = 0;
-                            texR.ParticleAngle = (float)(ScrollableGame.Rnd.NextDouble() * Math.PI * 5);
-                            texR.Initialize();
-                            ParticlesManagerBlood.AddParticle(texR);
+                            bloodParticle.ParticleScale = 0.1f + (float)ScrollableGame.Rnd.NextDouble() * 0.7f;
+                            bloodParticle.DurationWaitAlpha = TimeSpan.Zero;
+                            bloodParticle.DurationAlpha = TimeSpan.FromSeconds( 1.8);
+                            bloodParticle.DurationScale = TimeSpan.FromSeconds(0);
+                            bloodParticle.ParticleAlpha = 0;
+                            bloodParticle.ParticleAngle = (float)(ScrollableGame.Rnd.NextDouble() * Math.PI * 5);
+                            bloodParticle.Initialize();
+                            ParticlesManagerBlood.AddParticle(bloodParticle);
                         }
                     }
                 }
