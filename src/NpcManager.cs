@@ -16,20 +16,20 @@ namespace SimbaSafari
         private readonly MainGameScreen _screen;
         private readonly List<Npc> _npcs;
         private readonly List<PowerUp> _powerUps;
-        private readonly Texture2D[] _fundos;
+        private readonly Texture2D[] _plantasTex;
         private readonly Texture2D[] _moitasPersonTex;
         private readonly Texture2D[] _mortosTex;
         private readonly Texture2D[] _powerUpTex;
         private readonly Player _player;
         private double _proximoPowerUp = 10000;
 
-        public NpcManager(MainGameScreen screen, List<Npc> npcs, List<PowerUp> powerUps, Texture2D[] fundos,
+        public NpcManager(MainGameScreen screen, List<Npc> npcs, List<PowerUp> powerUps, Texture2D[] plantasTex,
             Texture2D[] moitasPersonTex, Texture2D[] mortosTex, Texture2D[] powerUpTex, Player player)
         {
             _screen = screen;
             _npcs = npcs;
             _powerUps = powerUps;
-            _fundos = fundos;
+            _plantasTex = plantasTex;
             _moitasPersonTex = moitasPersonTex;
             _mortosTex = mortosTex;
             _powerUpTex = powerUpTex;
@@ -48,7 +48,7 @@ namespace SimbaSafari
         {
             for (int i = 0; i < 12; i++)
             {
-                var tex = _fundos[ScrollableGame.Rnd.Next(_fundos.Length)];
+                var tex = _plantasTex[ScrollableGame.Rnd.Next(_plantasTex.Length)];
                 var moita = new AnimatableTexture(_screen.ScreenManager.Game, tex, NoMapa(tex.Width, tex.Height));
                 moita.Initialize();
                 moita.Origin = new Vector2(moita.Width / 2f, moita.Height);

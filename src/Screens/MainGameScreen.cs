@@ -113,14 +113,14 @@ namespace SimbaSafari.Screens {
                 _npcs = new List<Npc>();
                 _powerUps = new List<PowerUp>();
 
-                Texture2D[] fundos = {content.Load<Texture2D>(@"Textures\mapa_planta_02_1x"), content.Load<Texture2D>("Textures\\mapa_planta_03_1x") };
+                Texture2D[] plantasTex = {content.Load<Texture2D>(@"Textures\mapa_planta_02_1x"), content.Load<Texture2D>("Textures\\mapa_planta_03_1x") };
                 Texture2D[] moitasPersonTex = { content.Load<Texture2D>(@"Textures\Enemies\vitima_01_fuga"), content.Load<Texture2D>(@"Textures\Enemies\vitima_02_fuga") };
                 Texture2D bodyHunterTex = content.Load<Texture2D>(@"Textures\test_hunt_01");
                 Texture2D headHunterTex = content.Load<Texture2D>(@"Textures\test_hunt_03");
                 Texture2D balaTex = content.Load<Texture2D>(@"Textures\bala");
                 Texture2D[] mortosTex = { content.Load<Texture2D>(@"Textures\Enemies\vitima_01_morte"), content.Load<Texture2D>(@"Textures\Enemies\vitima_02_morte") };
                 Texture2D[] powerUpTex = { content.Load<Texture2D>(@"Textures\powerup1"), content.Load<Texture2D>(@"Textures\powerup2"), content.Load<Texture2D>(@"Textures\powerup3") };
-                _npcManager = new NpcManager(this, _npcs, _powerUps, fundos, moitasPersonTex, mortosTex, powerUpTex, _player);
+                _npcManager = new NpcManager(this, _npcs, _powerUps, plantasTex, moitasPersonTex, mortosTex, powerUpTex, _player);
                 _npcManager.Initialize();
 
                 Cacador cacador = new Cacador(ScreenManager.Game, bodyHunterTex, bodyHunterTex, headHunterTex, _player, _tiros, balaTex);
