@@ -274,7 +274,8 @@ namespace SimbaSafari.Screens {
                 // Radius grows 5 pixels per combo, e.g. 3 combos gives 110 + 15 = 125. It is at
                 // least 70, so every NPC in comiveis is also here and lambidas[0] exists.
                 var lambidas = GetNpcOnRadius(_player.Position + _player.Origin, 110 + _player.Combos*5).ToList();
-                // The bite's particle shows an edible NPC; one that survives the bite keeps its frames running.
+                // The bite's particle shows an edible NPC; one that survives the bite keeps its
+                // frames running.
                 var comida = lambidas.FirstOrDefault(n => n.CanBeEaten) ?? lambidas[0];
                 if (comida.CanBeEaten) comida.AnimRight.Enabled = false;
                 var particle = _particlesManagerG.CreateParticle(comida.AnimRight.Clone());

@@ -241,7 +241,8 @@ namespace SimbaSafari.Screens
             //animated background's intro
             spriteBatch.Draw(_bgTex, Vector2.Zero, cor);
 
-            // The screen transition scales the intro fade only while drawing, so the fade keeps its value.
+            // The screen transition scales the intro fade only while drawing, so the fade keeps its
+            // value.
             var tituloAlpha = _bgTitle.Alpha;
             _bgTitle.Alpha *= TransitionAlpha;
             _bgTitle.Draw(gameTime);
